@@ -48,9 +48,6 @@ public class CategoryViewModel : ViewModelBase
         // count changes.
         Projects.CollectionChanged += (_, e) =>
         {
-            if (e.NewItems != null)
-                foreach (ProjectViewModel vm in e.NewItems)
-                    vm.Parent = this;
             // A project moved to another category may already have a new Parent by the time this
             // fires; clearing it blindly would orphan it.
             if (e.OldItems != null)
@@ -60,6 +57,11 @@ public class CategoryViewModel : ViewModelBase
                     if (ReferenceEquals(vm.Parent, this))
                         vm.Parent = null;
                 }
+            // Set after the old items are let go, so a project moved within this collection, which
+            // stands in both lists, keeps this category as its Parent.
+            if (e.NewItems != null)
+                foreach (ProjectViewModel vm in e.NewItems)
+                    vm.Parent = this;
             OnPropertyChanged(nameof(ProjectCount));
             OnPropertyChanged(nameof(ProjectCountLabel));
         };
