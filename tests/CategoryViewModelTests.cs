@@ -55,13 +55,14 @@ public class CategoryViewModelTests
     }
 
     [Fact]
-    public void ToModel_writes_the_collection_order()
+    public void A_move_keeps_the_parent_and_ToModel_writes_the_collection_order()
     {
         var vm = Category("a", "b", "c");
         vm.Projects.Move(0, 2);
 
         var model = vm.ToModel();
 
+        Assert.All(vm.Projects, p => Assert.Same(vm, p.Parent));
         Assert.Equal("Work", model.Name);
         Assert.Equal([("b", 0), ("c", 1), ("a", 2)], model.Projects.Select(p => (p.Name, p.Order)));
     }
