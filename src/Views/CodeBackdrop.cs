@@ -163,11 +163,10 @@ public sealed class CodeBackdrop : Grid
         foreach (var lamp in _lamps)
         {
             var to = ((SolidColorBrush)FindResource(admin ? lamp.AdminKey : lamp.NormalKey)).Color;
-            var brush = lamp.Fill;
             // Animating from the current colour makes a switch mid-transition continue smoothly.
             // While the animation holds the colour, the direct assignment in Start is hidden by
             // it.
-            brush.BeginAnimation(SolidColorBrush.ColorProperty,
+            lamp.Fill.BeginAnimation(SolidColorBrush.ColorProperty,
                 new ColorAnimation(to, Retint) { EasingFunction = new SineEase { EasingMode = EasingMode.EaseInOut } });
         }
     }
@@ -181,7 +180,7 @@ public sealed class CodeBackdrop : Grid
         var text = new FormattedText(excerpt,
             CultureInfo.InvariantCulture, FlowDirection.LeftToRight,
             new Typeface(new FontFamily("Cascadia Mono, Consolas"),
-                         System.Windows.FontStyles.Normal, FontWeights.Normal,
+                         FontStyles.Normal, FontWeights.Normal,
                          FontStretches.Normal),
             FontSize, new SolidColorBrush(ink), new NumberSubstitution(), TextFormattingMode.Ideal, 1)
         {
@@ -361,7 +360,7 @@ public sealed class CodeBackdrop : Grid
 
         private static void Animate(IAnimatable target, DependencyProperty property, double from, double to, double seconds)
         {
-            // Each animation runs from -to to +to and back; one full cycle takes twice the given
+            // Each animation runs from `from` to `to` and back; one full cycle takes twice the given
             // period.
             target.BeginAnimation(property, new DoubleAnimation(from, to, TimeSpan.FromSeconds(seconds))
             {
