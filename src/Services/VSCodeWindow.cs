@@ -29,7 +29,7 @@ public sealed record VSCodeWindow(
     /// Whether this window is a "ghost" - not visible to user interaction.
     /// A ghost is not cloaked, and is either not visible or off-monitor.
     /// </summary>
-    public bool IsGhost => !IsCloaked && ((!IsVisible) || IsOffMonitor);
+    public bool IsGhost => !IsCloaked && (!IsVisible || IsOffMonitor);
 
     /// <summary>
     /// Gets a display-friendly name for this window

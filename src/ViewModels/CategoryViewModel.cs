@@ -40,10 +40,7 @@ public class CategoryViewModel : ViewModelBase
         // Projects are loaded in ascending Order, so the position in this collection becomes the
         // display order.
         foreach (var project in model.Projects.OrderBy(p => p.Order))
-        {
-            var vm = new ProjectViewModel(project) { Parent = this };
-            Projects.Add(vm);
-        }
+            Projects.Add(new ProjectViewModel(project) { Parent = this });
         // Attached after the initial load, so the constructor's own adds neither fire it nor raise
         // count changes.
         Projects.CollectionChanged += (_, e) =>
