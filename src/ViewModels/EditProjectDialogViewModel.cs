@@ -128,14 +128,14 @@ public class EditProjectDialogViewModel : ViewModelBase
         NameInvalid = string.IsNullOrWhiteSpace(Name);
         PathInvalid = string.IsNullOrWhiteSpace(Path);
         // Every non-local kind, wsl as well as ssh, needs a host.
-        HostInvalid = _kind != "local" && string.IsNullOrWhiteSpace(_host);
+        HostInvalid = !IsLocal && string.IsNullOrWhiteSpace(_host);
         if (NameInvalid || PathInvalid || HostInvalid) return;
         _target.Name = Name.Trim();
         _target.Path = Path.Trim();
         _target.Notes = Notes.Trim();
         _target.Kind = _kind;
         // A local project always saves an empty host, whatever was typed.
-        _target.Host = _kind == "local" ? string.Empty : Host.Trim();
+        _target.Host = IsLocal ? string.Empty : Host.Trim();
         IsVisible = false;
         // Runs only after a valid save, once the dialog is hidden and the target updated.
         _onSave();
